@@ -64,9 +64,12 @@ public static class Program
 		foreach (var name in names.Skip(1))
 		{
 			holder = value;
-			if (int.TryParse(name, out int index)) { value = ((IList)value)[index]; continue; }
-			member = type.GetMember(name, Members).First();
-			value = member is FieldInfo f ? f.GetValue(holder) : ((PropertyInfo)member).GetValue(holder);
+			if (int.TryParse(name, out int index)) value = ((IList)value)[index];
+			else
+			{
+				member = type.GetMember(name, Members).First();
+				value = member is FieldInfo f ? f.GetValue(holder) : ((PropertyInfo)member).GetValue(holder);
+			}
 			type = value?.GetType() ?? typeof(object);
 		}
 		return value;

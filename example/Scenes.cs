@@ -12,11 +12,13 @@ public static class Scenes
 	static readonly string[] ChakraClips = { "Muladhara", "Svaddisthanna", "Manipura", "Anahata", "Vishuddha", "Ajna", "Zahasra" };
 	static readonly string[] Bands = { "TopBeats", "UpperBeats", "MiddleBeats", "LowerBeats", "BottomBeats" };
 
-	/// <summary>Loads scene N (0 tones, 1 sphere, 2 binaural, 3 audiotest) as Unity's SceneManager would.</summary>
+	/// <summary>Loads scene N (0 tones, 1 sphere, 2 binaural, 3 audiotest) as Unity's SceneManager would and
+	/// runs its first frame, which a player shows before any input arrives.</summary>
 	public static void Load(int index)
 	{
 		Host.sceneBuilder = Build;
 		SceneManager.LoadScene(index);
+		Host.Frame();
 	}
 
 	static void Build(int index)

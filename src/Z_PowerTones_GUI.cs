@@ -247,9 +247,9 @@ public class Z_PowerTones_GUI : MonoBehaviour
 TunerPanelButton.onClick.AddListener(() => { InitiateTune(false); });
 		
 SavePrefs.onClick.AddListener(() => { 
-	// The offset is always passed as 0, so every save through this button overwrites
-	// binaural_offset with 0. The vr and chakra_set arguments are not read by SaveSettings.
-	SaveSettings(PlayerPrefs.GetInt("swap_sides"), Chakra_Map_0.value, 0); 
+	// The offset passed is the custom Hz in use, so a save keeps binaural_offset. The vr and
+	// chakra_set arguments are not read by SaveSettings.
+	SaveSettings(PlayerPrefs.GetInt("swap_sides"), Chakra_Map_0.value, customHZValue); 
 });
 
 

@@ -10,7 +10,6 @@ public class ToneTests
 	public void T2_a_chakra_button_plays_its_binaural_pair()
 	{
 		Game.Load(0);
-		Game.Frames(1);
 		Game.Click("chakraButtons0");
 		Game.Frames(2);
 		Assert.Equal(194.18, Game.Get<Z_ToneGenerator>("leftear").frequency, 2);
