@@ -1,15 +1,23 @@
 // Test helper: loads a scene through example/'s builders as a fresh launch would, and reads the output.
+using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
 static class Game
 {
-	// A fresh launch: the scripts' statics as at start and, unless kept, no saved prefs.
+	static Dictionary<FieldInfo, object> atStart;
+
+	// A fresh launch: the scripts' statics as at the first start and, unless kept, no saved prefs.
 	public static void Load(int scene, bool keepPrefs = false)
 	{
-		foreach (var type in typeof(Z_PowerTones).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
-			type.TypeInitializer?.Invoke(null, null);
+		atStart ??= typeof(Z_PowerTones).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters)
+			.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+			.Where(f => !f.IsLiteral && !f.IsInitOnly).ToDictionary(f => f, f => f.GetValue(null));
+		foreach (var (field, value) in atStart) field.SetValue(null, value is Array array ? array.Clone() : value);
 		if (!keepPrefs) PlayerPrefs.DeleteAll();
 		Scenes.Load(scene);
 	}
@@ -22,6 +30,17 @@ static class Game
 	public static T Get<T>(string name) => Host.Find(name).GetComponent<T>();
 
 	public static void Click(string name) => Get<Button>(name).onClick.Invoke();
+
+	// What the action printed, Debug.Log and logged exceptions included.
+	public static string Log(Action action)
+	{
+		var console = Console.Out;
+		var log = new StringWriter();
+		Console.SetOut(log);
+		try { action(); }
+		finally { Console.SetOut(console); }
+		return log.ToString();
+	}
 
 	public static float[] Output(string name, int channel, AudioSource source = null)
 	{
