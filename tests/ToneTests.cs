@@ -382,6 +382,116 @@ public class ToneTests
 		Assert.Null(Host.Find("PowerTones"));
 	}
 
+	[Fact]
+	public void BWaveCalc_halves_the_tone_or_in_metronome_mode_the_beat_until_under_the_range_max()
+	{
+		PlayFirstChakra();
+		Get<Dropdown>("BwaveSelector").value = 6;
+		Frames(2);
+		Ears(194.18, 388.36);
+		Get<Dropdown>("BwaveSelector").value = 0;
+		Mode(3);
+		Frames(1);
+		Assert.Equal(11.375f, Z_PowerTones.globalFrequencyOffset);
+	}
+
+	[Fact]
+	public void DetectSweep_moves_the_right_ear_only_on_the_chakra_tone_in_binaural_or_with_the_left_in_pure()
+	{
+		PlayFirstChakra();
+		Get<Z_ToneGenerator>("leftear").frequency = 300;
+		Frames(2);
+		Ears(300, 200.25);
+		Mode(2);
+		Get<Z_ToneGenerator>("leftear").frequency = 300;
+		Frames(1);
+		Ears(300, 300);
+		Mode(1);
+		Get<Z_ToneGenerator>("leftear").frequency = 250;
+		Frames(1);
+		Ears(250, 194.18);
+	}
+
+	[Fact]
+	public void MuteTones_outside_music_mode_unmutes_to_full_volume()
+	{
+		PlayFirstChakra();
+		Mode(2);
+		Zp.MuteTones(true);
+		Assert.Equal((0f, 0f, 0f), (Get<AudioSource>("leftear").volume, Get<AudioSource>("rightear").volume, Get<AudioSource>("looper").volume));
+		Assert.Equal(Zp.PlaySprite, Get<Image>("PausePlayButton").sprite);
+		Zp.MuteTones(true);
+		Assert.Equal((1f, 1f, 1f), (Get<AudioSource>("leftear").volume, Get<AudioSource>("rightear").volume, Get<AudioSource>("looper").volume));
+		Assert.Equal(Zp.PauseSprite, Get<Image>("PausePlayButton").sprite);
+	}
+
+	[Fact]
+	public void Music_mode_plays_a_planet_on_its_chakra_loop()
+	{
+		Load(0);
+		Get<Dropdown>("Chakra_Map_0").value = 7;
+		Click("SavePrefs");
+		Mode(4);
+		Click("chakraButtons0");
+		Assert.Equal("Manipura", Get<AudioSource>("looper").clip.name);
+	}
+
+	[Fact]
+	public void The_metronome_is_silent_while_no_chakra_plays()
+	{
+		Load(0);
+		Mode(3);
+		Frames(120);
+		Assert.Empty(Get<AudioSource>("metronome").oneShots);
+	}
+
+	[Fact]
+	public void A_new_chakra_moves_the_single_lotus_marker()
+	{
+		PlayFirstChakra();
+		Click("chakraButtons1");
+		Assert.Single(GameObject.FindGameObjectsWithTag("lotus3"));
+		Assert.Equal(Host.Find("chakraButtons1").transform.position, Host.Find("lotus3").transform.position);
+	}
+
+	[Fact]
+	public void A_pulse_sweep_pulses_both_ears_at_the_sweep_rate()
+	{
+		Load(0);
+		Get<Dropdown>("startBrainWaveDrop").value = 2;
+		Get<Dropdown>("endBrainWaveDrop").value = 4;
+		Click("StartSweepButton");
+		Frames(100);
+		Assert.True(Get<Toggle>("togs1").isOn);
+		Assert.Equal(2, Z_PowerTones_GUI.sweepSpeedMult);
+		Ears(194.18, 194.18);
+		Assert.InRange(Z_PowerTones.SweeperFrequency, 50, 53);
+		Assert.Equal(Z_PowerTones.SweeperFrequency, Get<Animation>("leftear")["VolumePulsar"].speed);
+	}
+
+	[Fact]
+	public void Swipes_too_slow_or_too_short_change_nothing()
+	{
+		PlayFirstChakra();
+		Host.PressTouch(new Vector2(400, 300), TouchPhase.Began);
+		Frames(40);
+		Host.PressTouch(new Vector2(400, 500), TouchPhase.Moved);
+		Frames(1);
+		Swipe(400, 300, 400, 310);
+		Ears(194.18, 200.25);
+		Assert.Equal(1, Z_PowerTones.beatdiv);
+	}
+
+	[Fact]
+	public void The_hub_takes_no_new_turn_until_the_last_ends()
+	{
+		Load(0);
+		PressKey("d");
+		PressKey("d");
+		Frames(30);
+		Assert.Equal(51.43f, Host.Find("hub").transform.localEulerAngles.y, 2);
+	}
+
 	static void PressKey(string key)
 	{
 		Host.PressKey(key);
