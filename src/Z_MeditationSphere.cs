@@ -91,6 +91,7 @@ public class Z_MeditationSphere : MonoBehaviour
             {
                 item.transform.Rotate(0, -rotationSpeed, 0);
             }
+            if (doViz) { Visulization(); }
         
     }
 
