@@ -22,8 +22,8 @@ namespace UnityEngine
 		{
 			var source = (GameObject)original;
 			var copy = new GameObject(source.name) { tag = source.tag, layer = source.layer };
-			foreach (var c in source.components.Where(c => c != source.transform)) copy.AddComponent(c.GetType());
 			if (source.transform is RectTransform) copy.AddComponent(typeof(RectTransform));
+			foreach (var c in source.components.Where(c => c != source.transform)) copy.AddComponent(c.GetType());
 			copy.transform.position = position;
 			return copy;
 		}

@@ -55,7 +55,7 @@ namespace UnityEngine
 	public static class PlayerPrefs
 	{
 		static Dictionary<string, object> prefs;
-		static string File => Application.persistentDataPath + "/PlayerPrefs.txt";
+		static string SaveFile => Application.persistentDataPath + "/PlayerPrefs.txt";
 
 		static Dictionary<string, object> Prefs
 		{
@@ -63,9 +63,9 @@ namespace UnityEngine
 			{
 				if (prefs != null) return prefs;
 				prefs = new Dictionary<string, object>();
-				if (System.IO.File.Exists(File))
+				if (File.Exists(SaveFile))
 				{
-					foreach (var line in System.IO.File.ReadAllLines(File))
+					foreach (var line in File.ReadAllLines(SaveFile))
 					{
 						var f = line.Split('\t');
 						prefs[f[1]] = f[0] == "int" ? int.Parse(f[2]) : f[0] == "float" ? float.Parse(f[2], CultureInfo.InvariantCulture) : (object)f[2];
@@ -83,7 +83,7 @@ namespace UnityEngine
 		public static bool HasKey(string key) => Prefs.ContainsKey(key);
 		public static void DeleteAll() => prefs = new Dictionary<string, object>();
 
-		public static void Save() => System.IO.File.WriteAllLines(File, Prefs.Select(p =>
+		public static void Save() => File.WriteAllLines(SaveFile, Prefs.Select(p =>
 			(p.Value is int ? "int" : p.Value is float ? "float" : "string") + "\t" + p.Key + "\t" + Convert.ToString(p.Value, CultureInfo.InvariantCulture)));
 	}
 
