@@ -134,8 +134,7 @@ public class Z_PowerTones_GUI : MonoBehaviour
 			PlayerPrefs.SetInt("tone_metronome", 1);
 			PlayerPrefs.SetInt("tone_music", 1);
 			IntroPanel.SetActive(true);
-			// This assigns the same reference as the default map, so the seven index writes that
-			// follow also land in the array DefaultChakraMap refers to.
+			// DefaultChakraMap hands back a fresh array, so the index writes below leave the defaults alone.
 			Z_Chakras.Chakras.CustomChakraMap = Z_Chakras.Chakras.DefaultChakraMap;
 			// Set The Initial Values Of All Boolean Options.
 			PlayerPrefs.SetInt("VR Mode", 0);
@@ -170,9 +169,7 @@ public class Z_PowerTones_GUI : MonoBehaviour
 			Chakra_Map_5.value = PlayerPrefs.GetInt("Chakra 5");
 			Chakra_Map_6.value = PlayerPrefs.GetInt("Chakra 6");
 
-			// CustomChakraMap is assigned the DefaultChakraMap reference itself, so the element
-			// writes below also change whatever DefaultChakraMap points at, unless that property
-			// hands back a fresh array.
+			// DefaultChakraMap hands back a fresh array, so the element writes below leave the defaults alone.
 			Z_Chakras.Chakras.CustomChakraMap = Z_Chakras.Chakras.DefaultChakraMap;
 			Z_Chakras.Chakras.CustomChakraMap[0] = Z_Chakras.Chakras.ChakraMapOptions[PlayerPrefs.GetInt("Chakra 0")];
 			Z_Chakras.Chakras.CustomChakraMap[1] = Z_Chakras.Chakras.ChakraMapOptions[PlayerPrefs.GetInt("Chakra 1")];
@@ -245,11 +242,12 @@ public class Z_PowerTones_GUI : MonoBehaviour
 /////////
 		
 TunerPanelButton.onClick.AddListener(() => { InitiateTune(false); });
+TunerStartButton.onClick.AddListener(() => { StartCoroutine(StartTuneSequence(int.Parse(TunerInterval.text))); });
 		
 SavePrefs.onClick.AddListener(() => { 
-	// The offset passed is the custom Hz in use, so a save keeps binaural_offset. The vr and
+	// The offset passed is the saved one, so a save keeps binaural_offset. The vr and
 	// chakra_set arguments are not read by SaveSettings.
-	SaveSettings(PlayerPrefs.GetInt("swap_sides"), Chakra_Map_0.value, customHZValue); 
+	SaveSettings(PlayerPrefs.GetInt("swap_sides"), Chakra_Map_0.value, PlayerPrefs.GetFloat("binaural_offset")); 
 });
 
 
@@ -439,10 +437,6 @@ ResetButton.onClick.AddListener(() => {
 			{
 				TunerPanel.SetActive(true);
 				TunerPanelButton.image.color = new Color(1, 1, 1, 0.5f);
-				// A new listener is added every time the panel opens. After three openings, one
-				// press of the start button starts three StartTuneSequence coroutines, and they
-				// all run in parallel.
-				TunerStartButton.onClick.AddListener(() => { StartCoroutine(StartTuneSequence(int.Parse(TunerInterval.text))); });
 			}
 	}
 
@@ -646,8 +640,7 @@ ResetButton.onClick.AddListener(() => {
 		Chakra_Map_4.value = 5;
 		Chakra_Map_5.value = 6;
 		Chakra_Map_6.value = 2;
-		// After this line CustomChakraMap is DefaultChakraMap, and the dropdown values set just
-		// above are not copied into it. The map only follows the dropdowns once SaveSettings runs.
+		// A fresh copy of the default map, matching the dropdown values set just above.
 		Z_Chakras.Chakras.CustomChakraMap = Z_Chakras.Chakras.DefaultChakraMap;
 		PlayerPrefs.SetInt("vr", 0);
 		Binaural_Offset.text = "7.83";

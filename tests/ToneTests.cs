@@ -171,11 +171,13 @@ public class ToneTests
 	{
 		Load(0);
 		Click("TunerPanelButton");
+		Click("TunerPanelButton");
+		Click("TunerPanelButton");
 		Assert.True(Host.Find("TunerPanel").activeSelf);
 		Get<InputField>("TunerInterval").text = "1";
-		Click("TunerStartButton");
+		var started = Log(() => { Click("TunerStartButton"); Frames(1); });
+		Assert.Single(started.Split('\n'), line => line.Contains("Starting Muladhra"));
 		Assert.False(Host.Find("TunerPanel").activeSelf);
-		Frames(1);
 		double[] tones = { 194.18, 210.42, 126.22, 136.1, 141.27, 221.23, 172.06 };
 		for (int i = 0; i < 7; i++)
 		{
@@ -233,6 +235,8 @@ public class ToneTests
 	public void T9_settings_save_reset_swap_sweep_speed_and_tone_switches()
 	{
 		Load(0);
+		Click("SavePrefs");
+		Assert.Equal(7.83f, PlayerPrefs.GetFloat("binaural_offset"));
 		Get<InputField>("customHzInput").text = "9.5";
 		Zp.GetComponent<Z_PowerTones_GUI>().SavePlayerPrefs(true);
 		Get<Dropdown>("Chakra_Map_0").value = 7;
@@ -247,6 +251,9 @@ public class ToneTests
 
 		Click("ResetButton");
 		Assert.Equal(new[] { 0, 3, 4, 1, 5, 6, 2 }, Enumerable.Range(0, 7).Select(i => Get<Dropdown>("Chakra_Map_" + i).value));
+		Frames(1);
+		Assert.Equal("Muladhara", Z_Chakras.Chakras.CustomChakraMap[0].name);
+		Assert.Equal("Earth Day", Get<Text>("chakraPlanets0").text);
 		Assert.Equal(7.83f, PlayerPrefs.GetFloat("binaural_offset"));
 		Assert.Equal("7.83", Get<InputField>("Binaural_Offset").text);
 		Assert.Equal((true, true, false), (Get<Toggle>("metroToneToggle").isOn, Get<Toggle>("musicToneToggle").isOn, Get<Toggle>("swapStereoToggle").isOn));

@@ -75,7 +75,7 @@ namespace Z_Chakras
         /// The order matches MakeChakra indices 1–7. Chakra is a struct, so each array holds its
         /// own copies. Editing CustomChakraMap changes neither this map nor the static fields.
         /// </summary>
-        public static Chakra[] DefaultChakraMap = new Chakra[] { Muladhara, Svaddisthanna, Manipura, Anahata, Vishuddha, Ajna, Zahasra };
+        public static Chakra[] DefaultChakraMap => new Chakra[] { Muladhara, Svaddisthanna, Manipura, Anahata, Vishuddha, Ajna, Zahasra };
         public static Chakra[] CustomChakraMap = new Chakra[] { Muladhara, Svaddisthanna, Manipura, Anahata, Vishuddha, Ajna, Zahasra };
         /// <summary>
         /// The 13 entries follow the OctaveSet order that MakeATone uses for indices 0–12.
