@@ -28,7 +28,7 @@ public class Z_Metronome : MonoBehaviour
             //This is the magic formula for BPM control
 
 
-            yield return new WaitForSeconds( 60f / (bpm/2));
+            yield return new WaitForSeconds( 60f / bpm);
             
             print("metronome ");
             } 

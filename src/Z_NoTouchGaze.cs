@@ -85,6 +85,7 @@ void CamRayCast() {
 			// Leaving the object re-arms the dwell and throws away partial progress.
 			switcher = true;
 			ReticleFill.fillAmount = 0;
+			ReticleFull = false;
 			StopCoroutine ("FillReticle");
 
 			}	

@@ -269,6 +269,7 @@ ResetButton.onClick.AddListener(() => {
 		// running does not overwrite this chakra.
 		chakraButtons[0].onClick.AddListener(() => {
 			StopAllCoroutines();
+			Z_PowerTones.SweeperOn = false;
 		});
 		//
 		chakraButtons[1].onClick.AddListener(() => {
@@ -282,6 +283,7 @@ ResetButton.onClick.AddListener(() => {
 		});
 		chakraButtons[1].onClick.AddListener(() => {
 			StopAllCoroutines();
+			Z_PowerTones.SweeperOn = false;
 		});
 		//
 		chakraButtons[2].onClick.AddListener(() => {
@@ -295,6 +297,7 @@ ResetButton.onClick.AddListener(() => {
 		});
 		chakraButtons[2].onClick.AddListener(() => {
 			StopAllCoroutines();
+			Z_PowerTones.SweeperOn = false;
 		});
 		//
 		chakraButtons[3].onClick.AddListener(() => {
@@ -308,6 +311,7 @@ ResetButton.onClick.AddListener(() => {
 		});
 		chakraButtons[3].onClick.AddListener(() => {
 			StopAllCoroutines();
+			Z_PowerTones.SweeperOn = false;
 		});
 		//
 		chakraButtons[4].onClick.AddListener(() => {
@@ -321,6 +325,7 @@ ResetButton.onClick.AddListener(() => {
 		});
 		chakraButtons[4].onClick.AddListener(() => {
 			StopAllCoroutines();
+			Z_PowerTones.SweeperOn = false;
 		});
 		//
 		chakraButtons[5].onClick.AddListener(() => {
@@ -334,6 +339,7 @@ ResetButton.onClick.AddListener(() => {
 		});
 		chakraButtons[5].onClick.AddListener(() => {
 			StopAllCoroutines();
+			Z_PowerTones.SweeperOn = false;
 		});
 		//
 		chakraButtons[6].onClick.AddListener(() => {
@@ -347,6 +353,7 @@ ResetButton.onClick.AddListener(() => {
 		});
 		chakraButtons[6].onClick.AddListener(() => {
 			StopAllCoroutines();
+			Z_PowerTones.SweeperOn = false;
 		});
 	}
 
@@ -368,6 +375,7 @@ ResetButton.onClick.AddListener(() => {
 		EachChakraInfo(7);
 		// Closes all co-routines.
 		StopAllCoroutines();
+		Z_PowerTones.SweeperOn = false;
 
 		TunerStartButton.image.color = new Color(1, 1, 1, 0.5f);
 

@@ -562,8 +562,12 @@ public partial class Z_PowerTones : MonoBehaviour
 		Debug.Log ("Stopping this coroutine");
 
 	
-		// The name is ignored; this stops every coroutine on the object, the metronome included.
+		// The name is ignored; this stops every coroutine on the object, the sweep run by the GUI
+		// included, clears the sweep flag and starts the metronome again.
 		StopAllCoroutines ();
+		zpgui.StopAllCoroutines ();
+		SweeperOn = false;
+		StartCoroutine (Metronome ());
 	}
 
 

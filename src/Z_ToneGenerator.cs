@@ -92,13 +92,13 @@ public class Z_ToneGenerator : MonoBehaviour
 	
 	/// <summary>
 	/// Runs on the audio thread. It writes only channel t of each interleaved frame (1 for right, 0
-	/// for left), so the tone sits in one ear.
+	/// for left or a mono output), so the tone sits in one ear.
 	/// </summary>
 	void  OnAudioFilterRead (float[] data,int channels)
 	{
 		// Phase step per sample: 440 Hz at 44100 Hz gives about 0.0627 radians.
 		increment = frequency * 2 * Math.PI / sampling_frequency;
-		if(right){
+		if(right && channels > 1){
 			t = 1;}
 		
 		else{

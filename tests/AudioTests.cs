@@ -42,17 +42,17 @@ public class AudioTests
 	}
 
 	[Fact]
-	public void A2_the_metronome_beats_every_second_until_stopped()
+	public void A2_the_metronome_beats_at_its_bpm_until_stopped()
 	{
 		Load(3);
 		var metronome = Get<Z_Metronome>("Metronome");
 		metronome.StartCoroutine(metronome.Metronome(440, 120, true));
 		string log = Log(() => Frames(300));
 		var beats = Get<AudioSource>("Metronome").oneShots;
-		Assert.Equal(5, beats.Count);
-		Assert.Equal(4, log.Split('\n').Count(l => l == "metronome "));
+		Assert.Equal(10, beats.Count);
+		Assert.Equal(9, log.Split('\n').Count(l => l == "metronome "));
 		Z_Metronome.runCO = false;
 		Assert.Equal(1, Log(() => Frames(120)).Split('\n').Count(l => l == "metronome "));
-		Assert.Equal(5, beats.Count);
+		Assert.Equal(10, beats.Count);
 	}
 }

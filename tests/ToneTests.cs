@@ -229,6 +229,28 @@ public class ToneTests
 		Frames(2);
 		Assert.False(Z_PowerTones.SweeperOn);
 		Assert.Equal("Manipura", Z_PowerTones_GUI.currentChakra.name);
+
+		// Stopped mid-cycle by a chakra, the lotus or StopThisRoutine, the sweep leaves the
+		// brainwave offset in force, and the metronome still ticks.
+		Get<InputField>("sweeperCycles").text = "2";
+		Click("StartSweepButton");
+		Frames(60);
+		Click("chakraButtons0");
+		Frames(2);
+		Assert.Equal(Z_PowerTones.globalFrequencyOffset, Right - Left, 2);
+		Click("StartSweepButton");
+		Frames(60);
+		Click("lotus3");
+		Assert.False(Z_PowerTones.SweeperOn);
+		Click("StartSweepButton");
+		Frames(60);
+		Zp.StopThisRoutine("Sweep");
+		Frames(2);
+		Assert.Equal(Z_PowerTones.globalFrequencyOffset, Right - Left, 2);
+		Mode(3);
+		Frames(300);
+		Assert.False(Z_PowerTones.SweeperOn);
+		Assert.NotEmpty(Get<AudioSource>("metronome").oneShots);
 	}
 
 	[Fact]
