@@ -5,7 +5,7 @@ using UnityEngine.UI;
 /// <summary>
 /// Drives the two Z_ToneGenerator components on the objects tagged "leftear" and "rightear". Each
 /// preset sets the left tone to a carrier and the right tone to the carrier plus an offset, with
-/// the offset's sign taken from m.
+/// the sign of the offset in offsetSign.
 /// </summary>
 public class Z_BinauralGenerator : MonoBehaviour
 {
@@ -39,7 +39,7 @@ public class Z_BinauralGenerator : MonoBehaviour
     /// AllTones multiply every preset offset by it, so a flip made by MultFreq carries over to the
     /// next preset.
     /// </summary>
-    int m = 1;
+    int offsetSign = 1;
 
     void Start()
     {
@@ -84,7 +84,7 @@ public class Z_BinauralGenerator : MonoBehaviour
 
     /// <summary>
     /// Sets the pair for a preset and records it in currentTone, which ToggleMonaural uses to
-    /// rebuild the pair. EarthDay with m = 1 gives 194.18 Hz left and 285.18 Hz right; with m = -1
+    /// rebuild the pair. EarthDay with offsetSign = 1 gives 194.18 Hz left and 285.18 Hz right; with offsetSign = -1
     /// the right tone is 103.18 Hz. A value outside the enum changes nothing.
     /// </summary>
     public void MakeTones(OctaveSet oc)
@@ -93,67 +93,67 @@ public class Z_BinauralGenerator : MonoBehaviour
         {
             case OctaveSet.EarthDay:
                 leftTone.frequency = 194.18;
-                rightTone.frequency = leftTone.frequency + (91 * m);
+                rightTone.frequency = leftTone.frequency + (91 * offsetSign);
                 currentTone = oc;
                 break;
             case OctaveSet.EarthYear:
                 leftTone.frequency = 136.1;
-                rightTone.frequency = leftTone.frequency + (63.8 * m);
+                rightTone.frequency = leftTone.frequency + (63.8 * offsetSign);
                 currentTone = oc;
                 break;
             case OctaveSet.PlatonicYear:
                 leftTone.frequency = 172.06;
-                rightTone.frequency = leftTone.frequency + (80.6 * m);
+                rightTone.frequency = leftTone.frequency + (80.6 * offsetSign);
                 currentTone = oc;
                 break;
             case OctaveSet.Moon:
                 leftTone.frequency = 210.42;
-                rightTone.frequency = leftTone.frequency + (98 * m);
+                rightTone.frequency = leftTone.frequency + (98 * offsetSign);
                 currentTone = oc;
                 break;
             case OctaveSet.Sun:
                 leftTone.frequency = 126.22;
-                rightTone.frequency = leftTone.frequency + (118.3 * m);
+                rightTone.frequency = leftTone.frequency + (118.3 * offsetSign);
                 currentTone = oc;
                 break;
             case OctaveSet.Mercury:
                 leftTone.frequency = 141.27;
-                rightTone.frequency = leftTone.frequency + (66.2 * m);
+                rightTone.frequency = leftTone.frequency + (66.2 * offsetSign);
                 currentTone = oc;
                 break;
             case OctaveSet.Venus:
                 leftTone.frequency = 221.23;
-                rightTone.frequency = leftTone.frequency + (103.7 * m);
+                rightTone.frequency = leftTone.frequency + (103.7 * offsetSign);
                 currentTone = oc;
                 break;
             case OctaveSet.Mars:
                 leftTone.frequency = 144.72;
-                rightTone.frequency = leftTone.frequency + (67.8 * m);
+                rightTone.frequency = leftTone.frequency + (67.8 * offsetSign);
                 currentTone = oc;
                 break;
             case OctaveSet.Jupiter:
                 leftTone.frequency = 183.58;
-                rightTone.frequency = leftTone.frequency + (86.05 * m);
+                rightTone.frequency = leftTone.frequency + (86.05 * offsetSign);
                 currentTone = oc;
                 break;
             case OctaveSet.Saturn:
                 leftTone.frequency = 147.85;
-                rightTone.frequency = leftTone.frequency + (69.3f * m);
+                rightTone.frequency = leftTone.frequency + (69.3f * offsetSign);
                 currentTone = oc;
                 break;
             case OctaveSet.Uranus:
                 leftTone.frequency = 207.36;
-                rightTone.frequency = leftTone.frequency + (97.2f * m);
+                rightTone.frequency = leftTone.frequency + (97.2f * offsetSign);
                 currentTone = oc;
                 break;
             case OctaveSet.Neptune:
                 leftTone.frequency = 211.44;
-                rightTone.frequency = leftTone.frequency + (99.1f * m);
+                rightTone.frequency = leftTone.frequency + (99.1f * offsetSign);
                 currentTone = oc;
                 break;
             case OctaveSet.Pluto:
                 leftTone.frequency = 140.25;
-                rightTone.frequency = leftTone.frequency + (65.7 * m);
+                rightTone.frequency = leftTone.frequency + (65.7 * offsetSign);
                 currentTone = oc;
                 break;
             default:
@@ -165,12 +165,12 @@ public class Z_BinauralGenerator : MonoBehaviour
     /// Maps 0–12 to OctaveSet in declaration order. Both source volumes are reset to 1 first, even
     /// when the index matches no case and the tones stay unchanged.
     /// </summary>
-    public void MakeATone(int vessel)
+    public void MakeATone(int index)
     {
         rightAsource.volume = 1;
         leftAsource.volume = 1;
 
-        switch (vessel)
+        switch (index)
         {
             case 0:
                 MakeTones(OctaveSet.EarthDay);
@@ -214,20 +214,20 @@ public class Z_BinauralGenerator : MonoBehaviour
         }
     }
     /// <summary>
-    /// Mirrors the right tone around the left and flips m; the argument is ignored. 194.18 / 285.18
+    /// Mirrors the right tone around the left and flips offsetSign; the argument is ignored. 194.18 / 285.18
     /// becomes 194.18 / 103.18, and a second call restores it. The mirror uses the current
     /// frequencies, so an offset already changed by a ramp is mirrored as it stands.
     /// </summary>
     public void MultFreq(float value)
     {
-        if (m == 1)
+        if (offsetSign == 1)
         {
             rightTone.frequency = leftTone.frequency - (rightTone.frequency - leftTone.frequency);
-            m = -1;
+            offsetSign = -1;
         }
         else
         {
-            m = 1;
+            offsetSign = 1;
             rightTone.frequency = leftTone.frequency + (leftTone.frequency - rightTone.frequency);
         }
     }
@@ -371,7 +371,7 @@ public class Z_BinauralGenerator : MonoBehaviour
                 if (!mono)
                 {
                     leftTone.frequency = 194.18;
-                    rightTone.frequency = leftTone.frequency + (91 * m);
+                    rightTone.frequency = leftTone.frequency + (91 * offsetSign);
                     currentTone = oc;
                 }
                 else if (mono)
@@ -394,7 +394,7 @@ public class Z_BinauralGenerator : MonoBehaviour
                 if (!mono)
                 {
                     leftTone.frequency = 136.1;
-                    rightTone.frequency = leftTone.frequency + (63.8 * m);
+                    rightTone.frequency = leftTone.frequency + (63.8 * offsetSign);
                     currentTone = oc;
                 }
                 else if (mono)
@@ -417,7 +417,7 @@ public class Z_BinauralGenerator : MonoBehaviour
                 if (!mono)
                 {
                     leftTone.frequency = 172.06;
-                    rightTone.frequency = leftTone.frequency + (80.6 * m);
+                    rightTone.frequency = leftTone.frequency + (80.6 * offsetSign);
                     currentTone = oc;
                 }
                 else if (mono)
@@ -440,7 +440,7 @@ public class Z_BinauralGenerator : MonoBehaviour
                 if (!mono)
                 {
                     leftTone.frequency = 210.42;
-                    rightTone.frequency = leftTone.frequency + (98 * m);
+                    rightTone.frequency = leftTone.frequency + (98 * offsetSign);
                     currentTone = oc;
                 }
                 else if (mono)
@@ -463,7 +463,7 @@ public class Z_BinauralGenerator : MonoBehaviour
                 if (!mono)
                 {
                     leftTone.frequency = 126.22;
-                    rightTone.frequency = leftTone.frequency + (118.3 * m);
+                    rightTone.frequency = leftTone.frequency + (118.3 * offsetSign);
                     currentTone = oc;
                 }
                 else if (mono)
@@ -486,7 +486,7 @@ public class Z_BinauralGenerator : MonoBehaviour
                 if (!mono)
                 {
                     leftTone.frequency = 141.27;
-                    rightTone.frequency = leftTone.frequency + (66.2 * m);
+                    rightTone.frequency = leftTone.frequency + (66.2 * offsetSign);
                     currentTone = oc;
                 }
                 else if (mono)
@@ -509,7 +509,7 @@ public class Z_BinauralGenerator : MonoBehaviour
                 if (!mono)
                 {
                     leftTone.frequency = 221.23;
-                    rightTone.frequency = leftTone.frequency + (103.7 * m);
+                    rightTone.frequency = leftTone.frequency + (103.7 * offsetSign);
                     currentTone = oc;
                 }
                 else if (mono)
@@ -532,7 +532,7 @@ public class Z_BinauralGenerator : MonoBehaviour
                 if (!mono)
                 {
                     leftTone.frequency = 144.72;
-                    rightTone.frequency = leftTone.frequency + (67.8 * m);
+                    rightTone.frequency = leftTone.frequency + (67.8 * offsetSign);
                     currentTone = oc;
                 }
                 else if (mono)
@@ -553,27 +553,27 @@ public class Z_BinauralGenerator : MonoBehaviour
                 break;
             case OctaveSet.Jupiter:
                 leftTone.frequency = 183.58;
-                rightTone.frequency = leftTone.frequency + (86.05 * m);
+                rightTone.frequency = leftTone.frequency + (86.05 * offsetSign);
                 currentTone = oc;
                 break;
             case OctaveSet.Saturn:
                 leftTone.frequency = 147.85;
-                rightTone.frequency = leftTone.frequency + (69.3f * m);
+                rightTone.frequency = leftTone.frequency + (69.3f * offsetSign);
                 currentTone = oc;
                 break;
             case OctaveSet.Uranus:
                 leftTone.frequency = 207.36;
-                rightTone.frequency = leftTone.frequency + (97.2f * m);
+                rightTone.frequency = leftTone.frequency + (97.2f * offsetSign);
                 currentTone = oc;
                 break;
             case OctaveSet.Neptune:
                 leftTone.frequency = 211.44;
-                rightTone.frequency = leftTone.frequency + (99.1f * m);
+                rightTone.frequency = leftTone.frequency + (99.1f * offsetSign);
                 currentTone = oc;
                 break;
             case OctaveSet.Pluto:
                 leftTone.frequency = 140.25;
-                rightTone.frequency = leftTone.frequency + (65.7 * m);
+                rightTone.frequency = leftTone.frequency + (65.7 * offsetSign);
                 currentTone = oc;
                 break;
             default:
@@ -585,12 +585,12 @@ public class Z_BinauralGenerator : MonoBehaviour
     /// Indices 1–7 follow the order of Chakras.DefaultChakraMap: EarthDay, Moon, Sun, EarthYear,
     /// Mercury, Venus, PlatonicYear. Any other index, including 0, plays EarthYear.
     /// </summary>
-    public void MakeChakra(int vessel)
+    public void MakeChakra(int index)
     {
         rightAsource.volume = 1;
         leftAsource.volume = 1;
 
-        switch (vessel)
+        switch (index)
         {
             case 1:
                 MakeTones(OctaveSet.EarthDay);

@@ -100,13 +100,13 @@ public class Z_MeditationSphere : MonoBehaviour
     void Visulization()
     {
         //loads the new sound data for audio visualuzation using 64 and 2048 samples for smoothness
-        var clip = asource.GetSpectrumData(64, 0, FFTWindow.Blackman); 
+        var spectrum = asource.GetSpectrumData(64, 0, FFTWindow.Blackman); 
         // Each band loop reads musicData[i], so a band array may hold at most 2048 objects. The
-        // 64-bin clip must cover index 40, used below.
+        // 64-bin spectrum must cover index 40, used below.
         var musicData = asource.GetSpectrumData(2048, 0, FFTWindow.Blackman);
 
         #region Old Particle Animator for Metaverse and Meditation Spheres (I am using Emitter instead for it's pixellated particles)
-        var particle2 = particle.gameObject.GetComponent<ParticleAnimator>();
+        var animator = particle.gameObject.GetComponent<ParticleAnimator>();
 
         #endregion
 
@@ -117,7 +117,7 @@ public class Z_MeditationSphere : MonoBehaviour
         for (int i = 0; i < newColorArr.Length; i++)
         {
             //uses the HSV (special color with an easier transition than RGB) method defined below
-            newColorArr[i] = HSVtoRGB(clip[i] * colorMultiplyer, s, v, 0.35f);
+            newColorArr[i] = HSVtoRGB(spectrum[i] * colorMultiplyer, s, v, 0.35f);
 
         }
         #endregion
@@ -171,14 +171,14 @@ public class Z_MeditationSphere : MonoBehaviour
 
         #region Particle Audio visualizer for emitted particles and it's lights
         //The visualization on the main sphere for those particular systems
-        particle2.colorAnimation = newColorArr;
-        particle2.rndForce = new Vector3(clip[0] * 10, clip[12], clip[40] * 10);
-        m_System.startColor = HSVtoRGB(clip[0] * colorMultiplyer, s, v, 1f);
-        strobe.color = HSVtoRGB(clip[0] * colorMultiplyer, s, v, 1f);
+        animator.colorAnimation = newColorArr;
+        animator.rndForce = new Vector3(spectrum[0] * 10, spectrum[12], spectrum[40] * 10);
+        m_System.startColor = HSVtoRGB(spectrum[0] * colorMultiplyer, s, v, 1f);
+        strobe.color = HSVtoRGB(spectrum[0] * colorMultiplyer, s, v, 1f);
 
         // Bin 0 is added on top of the Inspector base values, so those set the resting strobe.
-        strobe.intensity = clip[0] + strobeIntensity;
-        strobe.range = clip[0] + strobeRange;
+        strobe.intensity = spectrum[0] + strobeIntensity;
+        strobe.range = spectrum[0] + strobeRange;
 
         #endregion
     }

@@ -73,11 +73,11 @@ public partial class Z_PowerTones : MonoBehaviour
 	public double sinval = 0;
 
 	public AudioSource leftAsource, rightAsource;//should both be public
-	GameObject leftRAsource,  rightRAsource;
+	GameObject leftRA,  rightRA;
 
 
 	GameObject metronome;
-	AudioSource ma_source;
+	AudioSource metronomeSource;
 
 
 	public Z_ToneGenerator leftTone,rightTone;
@@ -109,10 +109,10 @@ public partial class Z_PowerTones : MonoBehaviour
 		}
 
 		metronome = GameObject.FindGameObjectWithTag ("metronome");
-		ma_source = metronome.GetComponent<AudioSource> ();
+		metronomeSource = metronome.GetComponent<AudioSource> ();
 
-		leftRAsource = GameObject.FindGameObjectWithTag ("leftRA");
-		rightRAsource = GameObject.FindGameObjectWithTag ("rightRA");
+		leftRA = GameObject.FindGameObjectWithTag ("leftRA");
+		rightRA = GameObject.FindGameObjectWithTag ("rightRA");
 
 
 		//set volumes of ChakraTones
@@ -479,7 +479,7 @@ public partial class Z_PowerTones : MonoBehaviour
 	{
 		while (true) {
 			if (doMetronome && Z_PowerTones_GUI.currentChakra.name != "none") {
-				ma_source.PlayOneShot (metroCLip);
+				metronomeSource.PlayOneShot (metroCLip);
 				// Interval is 60/(bpm*beatdiv) seconds, e.g. 60 bpm with beatdiv 1 ticks once a
 				// second.
 				yield return new WaitForSeconds (60 / (bpm * beatdiv));

@@ -362,10 +362,10 @@ ResetButton.onClick.AddListener(() => {
 
 		if (GameObject.Find("lotus3") != null)
 		{
-			GameObject[] gosare = GameObject.FindGameObjectsWithTag("lotus3");
-			foreach (GameObject gog in gosare)
+			GameObject[] markers = GameObject.FindGameObjectsWithTag("lotus3");
+			foreach (GameObject marker in markers)
 			{
-				Destroy(gog);
+				Destroy(marker);
 			}
 		}
 
@@ -410,22 +410,22 @@ ResetButton.onClick.AddListener(() => {
 
 		if (GameObject.Find("lotus3") != null)
 		{
-			GameObject[] gosare = GameObject.FindGameObjectsWithTag("lotus3");
-			foreach (GameObject gog in gosare)
+			GameObject[] oldMarkers = GameObject.FindGameObjectsWithTag("lotus3");
+			foreach (GameObject oldMarker in oldMarkers)
 			{
-				Destroy(gog);
+				Destroy(oldMarker);
 			}
 		}
 
 		Vector3 pos = btn.GetComponent<RectTransform>().position;
-		GameObject anchor3 = (GameObject)Instantiate(Resources.Load("lotus3"), Vector3.zero, Quaternion.identity);
-		anchor3.name = "lotus3";
+		GameObject marker = (GameObject)Instantiate(Resources.Load("lotus3"), Vector3.zero, Quaternion.identity);
+		marker.name = "lotus3";
 		// The marker is parented under an object named "Sheshuna". If no such object exists, Find
 		// returns null and the .transform access throws.
-		anchor3.transform.SetParent(GameObject.Find("Sheshuna").transform);
-		anchor3.GetComponent<RectTransform>().position = pos;
-		anchor3.GetComponent<RectTransform>().localScale = new Vector2(0.18075f, 0.18075f);
-		Button cb = anchor3.GetComponent<Button>();
+		marker.transform.SetParent(GameObject.Find("Sheshuna").transform);
+		marker.GetComponent<RectTransform>().position = pos;
+		marker.GetComponent<RectTransform>().localScale = new Vector2(0.18075f, 0.18075f);
+		Button cb = marker.GetComponent<Button>();
 		// Clicking the marker stops all playback.
 		cb.onClick.AddListener(() => {
 			StopAll(true);
@@ -737,25 +737,25 @@ ResetButton.onClick.AddListener(() => {
 		gob.SetActive(false);
 	}
 
-	public void ToggleTonesPrefs(Toggle mttoner, Toggle mstoner)
+	public void ToggleTonesPrefs(Toggle metroToggle, Toggle musicToggle)
 	{
-		if (mttoner.isOn)
+		if (metroToggle.isOn)
 		{
 			PlayerPrefs.SetInt("tone_metronome", 1);
 			Z_PowerTones.toneWithMetronome = true;
 		}
-		if (mttoner.isOn == false)
+		if (metroToggle.isOn == false)
 		{
 			PlayerPrefs.SetInt("tone_metronome", 0);
 			Z_PowerTones.toneWithMetronome = false;
 		}
 
-		if (mstoner.isOn)
+		if (musicToggle.isOn)
 		{
 			PlayerPrefs.SetInt("tone_music", 1);
 			Z_PowerTones.toneWithMusic = true;
 		}
-		if (mstoner.isOn == false)
+		if (musicToggle.isOn == false)
 		{
 			PlayerPrefs.SetInt("tone_music", 0);
 			Z_PowerTones.toneWithMusic = false;

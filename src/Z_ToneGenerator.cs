@@ -17,7 +17,7 @@ public class Z_ToneGenerator : MonoBehaviour
 	private double increment;
 	private double phase;
 	public bool right = true;
-	private int t = 1;
+	private int channel = 1;
 	public Z_PowerTones_GUI zpgui;
 	public Z_PowerTones zp;
 	public Z_Swiper zswip;
@@ -91,7 +91,7 @@ public class Z_ToneGenerator : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Runs on the audio thread. It writes only channel t of each interleaved frame (1 for right, 0
+	/// Runs on the audio thread. It writes only one channel of each interleaved frame (1 for right, 0
 	/// for left or a mono output), so the tone sits in one ear.
 	/// </summary>
 	void  OnAudioFilterRead (float[] data,int channels)
@@ -99,17 +99,17 @@ public class Z_ToneGenerator : MonoBehaviour
 		// Phase step per sample: 440 Hz at 44100 Hz gives about 0.0627 radians.
 		increment = frequency * 2 * Math.PI / sampling_frequency;
 		if(right && channels > 1){
-			t = 1;}
+			channel = 1;}
 		
 		else{
-			t = 0;}
+			channel = 0;}
 		
 		
 		for (var i = 0; i < data.Length; i += channels) {
 			phase = phase + increment;
-			data [i + t] = (float)(gain * Math.Sin (phase));
+			data [i + channel] = (float)(gain * Math.Sin (phase));
 			// Equals twice the last sample when positive, and 0 when negative.
-			Z_PowerTones.sineValue = Math.Abs(data [i+ t]) +data [i + t];
+			Z_PowerTones.sineValue = Math.Abs(data [i+ channel]) +data [i + channel];
 
 
 				}
