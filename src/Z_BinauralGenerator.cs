@@ -320,35 +320,30 @@ public class Z_BinauralGenerator : MonoBehaviour
         while (leftTone.frequency > 10 && leftTone.frequency < 1500)
         {
             ramping = true;
-            float resetPhi = .1f;
-            resetPhi *= phi;
-            float i = 1;
 
             if (up)
             {
-                yield return new WaitForSeconds(resetPhi);
-                i *= phi;
-                leftTone.frequency += ((leftTone.frequency * (.01618f)) / 10);
-                rightTone.frequency += ((rightTone.frequency * (.01618f)) / 10);
+                yield return new WaitForSeconds(.1f * phi);
+                leftTone.frequency += ((leftTone.frequency * phi) / 10);
+                rightTone.frequency += ((rightTone.frequency * phi) / 10);
 
                 // Going up, gain shrinks by the same fraction per step, so higher pitches play
                 // quieter.
-                leftTone.gain -= ((leftTone.gain * (.01618f)) / 10);
-                rightTone.gain -= ((rightTone.gain * (.01618f)) / 10);
+                leftTone.gain -= ((leftTone.gain * phi) / 10);
+                rightTone.gain -= ((rightTone.gain * phi) / 10);
             }
             else if (!up)
             {
-                yield return new WaitForSeconds(resetPhi);
-                i *= phi;
-                leftTone.frequency -= ((leftTone.frequency * (.01618f)) / 10);
-                rightTone.frequency -= ((rightTone.frequency * (.01618f)) / 10);
+                yield return new WaitForSeconds(.1f * phi);
+                leftTone.frequency -= ((leftTone.frequency * phi) / 10);
+                rightTone.frequency -= ((rightTone.frequency * phi) / 10);
 
 
                 // Going down, gain only grows back while the left gain is under .9.
                 if (leftTone.gain < .9f)
                 {
-                    leftTone.gain += ((leftTone.gain * (.01618f)) / 10);
-                    rightTone.gain += ((rightTone.gain * (.01618f)) / 10);
+                    leftTone.gain += ((leftTone.gain * phi) / 10);
+                    rightTone.gain += ((rightTone.gain * phi) / 10);
                 }
             }
         }

@@ -36,8 +36,7 @@ public class Z_Cymascope : MonoBehaviour
         if (doShake)
         {
             // Puts the emitter at the raw accelerometer reading, treated as a world position.
-            Vector3 desiredPosition = new Vector3(Input.acceleration.x, Input.acceleration.y, Input.acceleration.z);
-            cymascope.gameObject.transform.position = desiredPosition;
+            cymascope.gameObject.transform.position = Input.acceleration;
             cymascope.startLifetime = 12;
         }
         // sineVal scales alpha, size, radius and emission rate together. At 0 the particles are
@@ -52,7 +51,6 @@ public class Z_Cymascope : MonoBehaviour
 
         var e = cymascope.emission;
         e.type = ParticleSystemEmissionType.Time;
-        ParticleSystem.MinMaxCurve rcurve = new ParticleSystem.MinMaxCurve(sineVal * rateMult);
-        e.rate = rcurve;
+        e.rate = new ParticleSystem.MinMaxCurve(sineVal * rateMult);
     }
 }

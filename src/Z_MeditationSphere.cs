@@ -59,7 +59,7 @@ public class Z_MeditationSphere : MonoBehaviour
         origPos = vrb.transform.position;
 
         //Never have the device go to sleep so our music isn't interrupted
-        Screen.sleepTimeout = (-1);
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
         //Finds and loads my particle emission system
         particles = particle.particles;
