@@ -8,7 +8,7 @@ public class AudioTests
 	static float[] Heard(string name) => Output(null, 0, Host.Find(name).GetComponentsInChildren<AudioSource>().Last());
 
 	[Fact]
-	public void A1_generated_clips_are_heard_in_their_sources()
+	public void Generated_clips_are_heard_in_their_sources()
 	{
 		Load(3);
 		Frames(6);
@@ -42,7 +42,7 @@ public class AudioTests
 	}
 
 	[Fact]
-	public void A2_the_metronome_beats_at_its_bpm_until_stopped()
+	public void The_metronome_beats_at_its_bpm_until_stopped()
 	{
 		Load(3);
 		var metronome = Get<Z_Metronome>("Metronome");

@@ -17,7 +17,7 @@ public class BinauralTests
 	}
 
 	[Fact]
-	public void B1_presets_set_the_carrier_and_its_offset()
+	public void Presets_set_the_carrier_and_its_offset()
 	{
 		Load(2);
 		Generator.MakeATone(0);
@@ -37,7 +37,7 @@ public class BinauralTests
 	}
 
 	[Fact]
-	public void B2_mirror_swap_and_mono_go_there_and_back()
+	public void Mirror_swap_and_mono_go_there_and_back()
 	{
 		Load(2);
 		Generator.MakeATone(0);
@@ -64,7 +64,7 @@ public class BinauralTests
 	}
 
 	[Fact]
-	public void B3_gain_sliders_and_ramps()
+	public void Gain_sliders_and_ramps()
 	{
 		Load(2);
 		Generator.GainControl(0.5f);

@@ -21,7 +21,7 @@ public class SphereTests
 	}
 
 	[Fact]
-	public void S1_the_sphere_turns_and_shows_the_music_spectrum()
+	public void The_sphere_turns_and_shows_the_music_spectrum()
 	{
 		Load(1);
 		var zms = Get<Z_MeditationSphere>("MeditationSphere");
@@ -62,7 +62,7 @@ public class SphereTests
 	}
 
 	[Fact]
-	public void S2_the_song_in_documents_plays_once_at_start_and_again_on_StartVR()
+	public void The_song_in_documents_plays_once_at_start_and_again_on_StartVR()
 	{
 		File.Delete(Song);
 		var log = Log(() => Load(1));
@@ -95,7 +95,7 @@ public class SphereTests
 	}
 
 	[Fact]
-	public void S3_a_dwelling_gaze_fills_the_reticle_and_clicks()
+	public void A_dwelling_gaze_fills_the_reticle_and_clicks()
 	{
 		Load(1);
 		var fill = Get<Image>("ReticleFill");
@@ -114,7 +114,7 @@ public class SphereTests
 	}
 
 	[Fact]
-	public void S4_thumbstick_rotator_and_touches()
+	public void Thumbstick_rotator_and_touches()
 	{
 		Load(1);
 		var cbvr = Host.Find("CBVR").transform;

@@ -32,7 +32,7 @@ public class ToneTests
 	}
 
 	[Fact]
-	public void T1_first_launch_saves_the_defaults_and_the_next_restores_them()
+	public void First_launch_saves_the_defaults_and_the_next_restores_them()
 	{
 		Load(0);
 		Assert.True(Host.Find("IntroPanel").activeSelf);
@@ -53,7 +53,7 @@ public class ToneTests
 	}
 
 	[Fact]
-	public void T2_a_chakra_button_plays_its_binaural_pair()
+	public void A_chakra_button_plays_its_binaural_pair()
 	{
 		PlayFirstChakra();
 		Ears(194.18, 200.25);
@@ -75,7 +75,7 @@ public class ToneTests
 	}
 
 	[Fact]
-	public void T3_tone_modes_pulse_pure_metronome_and_music()
+	public void Tone_modes_pulse_pure_metronome_and_music()
 	{
 		PlayFirstChakra();
 		var ani = Get<Animation>("leftear");
@@ -109,7 +109,7 @@ public class ToneTests
 	}
 
 	[Fact]
-	public void T4_brainwave_selector_and_custom_hz()
+	public void Brainwave_selector_and_custom_hz()
 	{
 		PlayFirstChakra();
 		var selector = Get<Dropdown>("BwaveSelector");
@@ -138,7 +138,7 @@ public class ToneTests
 	}
 
 	[Fact]
-	public void T5_mute_and_unmute_in_music_mode()
+	public void Mute_and_unmute_in_music_mode()
 	{
 		PlayFirstChakra();
 		Mode(4);
@@ -152,7 +152,7 @@ public class ToneTests
 	}
 
 	[Fact]
-	public void T6_tapping_the_lotus_stops_everything()
+	public void Tapping_the_lotus_stops_everything()
 	{
 		PlayFirstChakra();
 		Mode(4);
@@ -167,7 +167,7 @@ public class ToneTests
 	}
 
 	[Fact]
-	public void T7_the_tuner_plays_the_seven_chakras_then_fades_and_stops()
+	public void The_tuner_plays_the_seven_chakras_then_fades_and_stops()
 	{
 		Load(0);
 		Click("TunerPanelButton");
@@ -199,7 +199,7 @@ public class ToneTests
 	}
 
 	[Fact]
-	public void T8_the_sweeper_moves_the_beat_from_gamma_to_theta()
+	public void The_sweeper_moves_the_beat_from_gamma_to_theta()
 	{
 		Load(0);
 		Click("SweeperButton");
@@ -254,7 +254,7 @@ public class ToneTests
 	}
 
 	[Fact]
-	public void T9_settings_save_reset_swap_sweep_speed_and_tone_switches()
+	public void Settings_save_reset_swap_sweep_speed_and_tone_switches()
 	{
 		Load(0);
 		Click("SavePrefs");
@@ -296,7 +296,7 @@ public class ToneTests
 	}
 
 	[Fact]
-	public void T10_panels_links_vr_mode_and_quit()
+	public void Panels_links_vr_mode_and_quit()
 	{
 		Load(0);
 		var gui = Zp.GetComponent<Z_PowerTones_GUI>();
@@ -334,7 +334,7 @@ public class ToneTests
 	}
 
 	[Fact]
-	public void T11_octave_keys_and_vertical_swipes()
+	public void Octave_keys_and_vertical_swipes()
 	{
 		PlayFirstChakra();
 		PressKey("up");
@@ -352,7 +352,7 @@ public class ToneTests
 	}
 
 	[Fact]
-	public void T12_the_hub_turns_a_seventh_by_keys_and_horizontal_swipes()
+	public void The_hub_turns_a_seventh_by_keys_and_horizontal_swipes()
 	{
 		Load(0);
 		var hub = Host.Find("hub").transform;
@@ -368,7 +368,7 @@ public class ToneTests
 	}
 
 	[Fact]
-	public void T13_the_cymascope_follows_the_tone_and_stops_with_it()
+	public void The_cymascope_follows_the_tone_and_stops_with_it()
 	{
 		PlayFirstChakra();
 		var cymascope = Get<Z_Cymascope>("Cymascope");
@@ -396,7 +396,7 @@ public class ToneTests
 	}
 
 	[Fact]
-	public void T14_level_loading_and_the_vr_flag()
+	public void Level_loading_and_the_vr_flag()
 	{
 		Assert.Contains("\n0\n", "\n" + Log(() => Load(0)));
 		PlayerPrefs.SetInt("VR Mode", 1);
